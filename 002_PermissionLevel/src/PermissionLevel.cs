@@ -65,7 +65,7 @@ namespace PermissionLevel
             {
                 string httpsHeaderPart = "https://";
 
-                PermissionLevel.SiteDataWS.SiteData siteDataService = new PermissionLevel.SiteDataWS.SiteData();
+                SiteDataWS.SiteData siteDataService = new SiteDataWS.SiteData();
                 siteDataService.Credentials = System.Net.CredentialCache.DefaultCredentials;
 
                 string str = fullUrl;

@@ -5,6 +5,7 @@ using System.Drawing.Design;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using Ascentn.Workflow.Base.Design;
+using PermissionLevel;
 
 namespace RemovePermissionLevel
 {

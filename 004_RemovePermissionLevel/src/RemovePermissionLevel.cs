@@ -27,7 +27,7 @@ namespace RemovePermissionLevel
                 // Only keys present in the parameters overwrite the fields; a missing key keeps
                 // the value from an earlier call on this instance.
                 GetPermissionManagementProperties(WFAgilePart.ToHashtable(parameters));
-                 RemovePermissionLevel.WSItemPermissions.ItemPermissions objRemoveItemPermissions = new WSItemPermissions.ItemPermissions();
+                 PermissionLevel.WSItemPermissions.ItemPermissions objRemoveItemPermissions = new PermissionLevel.WSItemPermissions.ItemPermissions();
                 objRemoveItemPermissions.UseDefaultCredentials = true;
 
                 System.Net.ICredentials iCre = WFSystem.GetSystemUserCredential();
@@ -63,7 +63,7 @@ namespace RemovePermissionLevel
             {
                 string strHeaderdHTTP = "https://";
 
-                SiteDataWS.SiteData objSDWS = new SiteDataWS.SiteData();
+                PermissionLevel.SiteDataWS.SiteData objSDWS = new PermissionLevel.SiteDataWS.SiteData();
                 objSDWS.Credentials = System.Net.CredentialCache.DefaultCredentials;
 
 
