@@ -17,21 +17,21 @@ static class Program
         MethodInfo step = part.GetMethods().Single(m => m.IsDefined(typeof(AgilePartDescriptorAttribute)));
         WFAgilePartDescriptor descriptor = (WFAgilePartDescriptor)Activator.CreateInstance(step.GetCustomAttribute<AgilePartDescriptorAttribute>().DescriptorType);
         descriptor.DisplayName = args[1];
-        string[] properties = { "SiteUrl", "DocUrl", "Permissions", "UserNames" };
+        PropertyInfo[] properties = new[] { "SiteUrl", "DocUrl", "UserNames", "Permissions" }.Select(descriptor.GetType().GetProperty).ToArray();
 
         if (args[0] == "design")
         {
             Form window = new Form { Text = args[1], Width = 500, Height = 400 };
             window.Controls.Add(new PropertyGrid { SelectedObject = descriptor, Dock = DockStyle.Fill });
             Application.Run(window);
-            foreach (string property in properties)
-                Console.WriteLine("{0}: {1}", property, descriptor.GetType().GetProperty(property).GetValue(descriptor));
+            foreach (PropertyInfo property in properties)
+                Console.WriteLine("{0}: {1}", property.Name, property.GetValue(descriptor));
         }
         else
         {
-            descriptor.GetType().GetProperty("DocUrl").SetValue(descriptor, args[2]);
-            descriptor.GetType().GetProperty("UserNames").SetValue(descriptor, args[3]);
-            descriptor.GetType().GetProperty("Permissions").SetValue(descriptor, args[4]);
+            // DocUrl, UserNames and Permissions from DOC_URL, USER_NAMES and PERMISSION_LEVELS.
+            for (int i = 1; i < properties.Length; i++)
+                properties[i].SetValue(descriptor, args[i + 1]);
         }
 
         try

@@ -8,9 +8,7 @@ namespace Ascentn.Workflow.Base
     [AttributeUsage(AttributeTargets.Class)]
     public class AgilePartAttribute : Attribute
     {
-        public AgilePartAttribute(string category) { Category = category; }
-
-        public string Category { get; }
+        public AgilePartAttribute(string category) { }
     }
 
     /// <summary>Names the descriptor that the designer creates for a step method.</summary>
