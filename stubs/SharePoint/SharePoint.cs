@@ -139,8 +139,7 @@ namespace Microsoft.SharePoint
         /// <summary>The document at an absolute or server-relative URL, in one of the web's lists.</summary>
         public SPFile GetFile(string strUrl)
         {
-            string path = Uri.UnescapeDataString(new Uri(new Uri(Site.Authority), strUrl).AbsolutePath);
-            XElement item = Find(Element.Elements("list").Elements("item"), "url", path);
+            XElement item = Find(Element.Elements("list").Elements("item"), "url", ServerRelative(strUrl));
             return new SPFile(item == null ? null : new SPListItem(this, item));
         }
 
@@ -150,8 +149,13 @@ namespace Microsoft.SharePoint
             int id = url.IndexOf("?ID=", StringComparison.Ordinal);
             if (id < 0)
                 return GetFile(url).Item;
-            XElement list = SPSite.Deepest(Element.Elements("list"), Uri.UnescapeDataString(new Uri(url).AbsolutePath));
+            XElement list = SPSite.Deepest(Element.Elements("list"), ServerRelative(url));
             return new SPList(this, list).GetItemById(int.Parse(url.Substring(id + 4)));
+        }
+
+        private string ServerRelative(string url)
+        {
+            return Uri.UnescapeDataString(new Uri(new Uri(Site.Authority), url).AbsolutePath);
         }
 
         internal static XElement Find(IEnumerable<XElement> elements, string attribute, string value)
