@@ -22,13 +22,13 @@ public class ServiceTests
     }
 
     [Fact]
-    public void RemoveItemPermissionTakesTheUsersPermissionsOffADocumentAndAListItem()
+    public void RemoveItemPermissionTakesTheNamedLevelsOffADocumentAndAListItem()
     {
         new RemoveItemPermission().SetRoleDefinitions(Policy + ";" + Task, @"HR\bob", "Read");
 
-        Assert.Null(Farm.Levels("Shared Documents", 1, @"HR\bob"));
+        Assert.Equal("Contribute", Farm.Levels("Shared Documents", 1, @"HR\bob"));
         Assert.Equal("Full Control", Farm.Levels("Shared Documents", 1, @"HR\alice"));
-        Assert.Null(Farm.Levels("Tasks", 1, @"HR\bob"));
+        Assert.Equal("Contribute", Farm.Levels("Tasks", 1, @"HR\bob"));
         Assert.Equal("Read", Farm.Levels("Tasks", 1, @"HR\carol"));
     }
 
@@ -41,16 +41,30 @@ public class ServiceTests
         new Service().SetRoleDefinitions(Task, @"HR\bob", "Read");
 
         Assert.Equal("Read", Farm.Levels("Shared Documents", 2, @"HR\carol"));
+        Assert.Equal("Full Control", Farm.Levels("Shared Documents", 2, @"HR\alice"));
         Assert.Equal("Contribute", Farm.Levels("Tasks", 1, @"HR\bob"));
+        Assert.Equal("Read", Farm.Levels("Tasks", 1, @"HR\carol"));
         Assert.Contains("this role will be removed   Design", File.ReadAllText(@"C:\Temp\log.txt"));
     }
 
     [Theory]
     [InlineData(typeof(RemoveItemPermission))]
     [InlineData(typeof(Service))]
-    public void ALevelTheWebDoesNotHaveLeavesTheUsersLevelsAsTheyWere(Type service)
+    public void EachUserLosesTheLevelsAndAUserWithoutPermissionsOnTheItemIsPassed(Type service)
     {
-        Call(service, "SetRoleDefinitions", Task, @"HR\bob", "Owner");
+        Call(service, "SetRoleDefinitions", Task + "&Source=x", @"HR\alice;HR\bob;HR\carol", "Read");
+
+        Assert.Null(Farm.Levels("Tasks", 1, @"HR\alice"));
+        Assert.Equal("Contribute", Farm.Levels("Tasks", 1, @"HR\bob"));
+        Assert.NotEqual("Read", Farm.Levels("Tasks", 1, @"HR\carol"));
+    }
+
+    [Theory]
+    [InlineData(typeof(RemoveItemPermission), Task, "Owner")]
+    [InlineData(typeof(Service), Site + "/Lists/Missing/DispForm.aspx?ID=1;" + Task, "Read")]
+    public void AFailureFailsTheCallAndLeavesTheUsersLevelsAsTheyWere(Type service, string docUrls, string permissions)
+    {
+        Assert.Throws<System.Reflection.TargetInvocationException>(() => Call(service, "SetRoleDefinitions", docUrls, @"HR\bob", permissions));
 
         Assert.Equal("Contribute;Read", Farm.Levels("Tasks", 1, @"HR\bob"));
     }

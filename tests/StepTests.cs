@@ -70,11 +70,11 @@ public class StepTests : IClassFixture<Server>
     }
 
     [Fact]
-    public void RemovePermissionLevelTakesTheUserOffTheListItem()
+    public void RemovePermissionLevelTakesTheLevelOffTheListItem()
     {
         string output = Run(new RemovePermissionLevel.RemovePermissionLevel(), server.Url + "/sites/hr/Lists/Tasks/DispForm.aspx?ID=1", @"HR\bob", "Read");
 
-        Assert.Null(Farm.Levels("Tasks", 1, @"HR\bob"));
+        Assert.Equal("Contribute", Farm.Levels("Tasks", 1, @"HR\bob"));
         Assert.Equal("Work item 'step' succeeded.", output.Trim());
     }
 
@@ -85,7 +85,7 @@ public class StepTests : IClassFixture<Server>
             + Run(new RemovePermissionLevel.RemovePermissionLevel(), server.Url + "/sites/hr/Shared Documents/Handbook.docx", @"HR\carol", "Read", false);
 
         Assert.Equal("Read", Farm.Levels("Tasks", 1, @"HR\dave"));
-        Assert.Null(Farm.Levels("Shared Documents", 2, @"HR\carol"));
+        Assert.Equal("Design", Farm.Levels("Shared Documents", 2, @"HR\carol"));
         Assert.Equal("", output);
     }
 

@@ -78,6 +78,7 @@ public class RemoveItemPermission : System.Web.Services.WebService
         }
         catch (Exception)
         {
+            throw;
         }
         finally
         {
@@ -96,9 +97,17 @@ public class RemoveItemPermission : System.Web.Services.WebService
             if (role != "Limited Access")
             {
                 SPRoleDefinition roleDef = web.RoleDefinitions[role];
-                SPRoleAssignment roleAssign = new SPRoleAssignment(oUser);
+                SPRoleAssignment roleAssign;
+                try
+                {
+                    roleAssign = item.RoleAssignments.GetAssignmentByPrincipal(oUser);
+                }
+                catch (ArgumentException)
+                {
+                    return; // the user has no permissions of its own on the item
+                }
                 roleAssign.RoleDefinitionBindings.Remove(roleDef);
-                item.RoleAssignments.Remove(oUser);
+                roleAssign.Update();
             }            
         }
     }
@@ -119,7 +128,7 @@ public class RemoveItemPermission : System.Web.Services.WebService
             string spList = docUrl.Substring(docUrl.IndexOf("Lists") + 6);
             spList = spList.Substring(0, spList.IndexOf("/"));
             spList = spList.Replace("%20", " ");
-            string spId = docUrl.Substring(docUrl.IndexOf("?ID=") + 4);
+            string spId = docUrl.Substring(docUrl.IndexOf("?ID=") + 4).Split('&')[0];
 
             SPList list = web.Lists[spList];
             spItem = list.GetItemById(Convert.ToInt32(spId));

@@ -20,8 +20,8 @@ namespace PermissionLevel
                     {
                         // The cast throws if the edited object is not a PermissionLevelDescriptor.
                         // The catch below shows the message instead of letting the grid fail.
-                        System.Windows.Forms.Form frmConfig = new SetPermissions((PermissionLevelDescriptor)context.Instance);
-                        frmConfig.ShowDialog();
+                        using (System.Windows.Forms.Form frmConfig = new SetPermissions((PermissionLevelDescriptor)context.Instance))
+                            frmConfig.ShowDialog();
 
                     }
                 }

@@ -27,6 +27,7 @@ public class Service : System.Web.Services.WebService
     /// <summary>
     /// The method is used to write a message in the log file
     /// </summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
     public static void writeToLogFile(string logMessage)
     {
         string text = string.Empty;
@@ -83,6 +84,11 @@ public class Service : System.Web.Services.WebService
                                 if (string.IsNullOrEmpty(arrayDocs[i].ToString().Trim()))
                                     continue;
 
+                                if (web != null)
+                                    web.Dispose();
+                                if (site != null)
+                                    site.Dispose();
+
                                 site = new SPSite(arrayDocs[i].ToString());
                                 web = site.OpenWeb();
 
@@ -112,6 +118,7 @@ public class Service : System.Web.Services.WebService
         }
         catch (Exception e)
         {
+            throw;
         }
         finally
         {
@@ -135,7 +142,15 @@ public class Service : System.Web.Services.WebService
 
         writeToLogFile("5");
         SPUser user = web.EnsureUser(userName);
-        SPRoleAssignment roleAssignment = item.RoleAssignments.GetAssignmentByPrincipal(user);//variable = the specific role asignment for the user
+        SPRoleAssignment roleAssignment;
+        try
+        {
+            roleAssignment = item.RoleAssignments.GetAssignmentByPrincipal(user);//variable = the specific role asignment for the user
+        }
+        catch (ArgumentException)
+        {
+            return; // the user has no permissions of its own on the item
+        }
         List<string> UserRoles = new List<string>();
         SPPrincipal principle = roleAssignment.Member;
         writeToLogFile(principle.LoginName);
@@ -181,7 +196,8 @@ public class Service : System.Web.Services.WebService
                     writeToLogFile("Name   =" + collRA[i].RoleDefinitionBindings[n].Name.ToString());
                     writeToLogFile("Order =  " + collRA[i].RoleDefinitionBindings[n].Order.ToString());
                 }
-                collRA.Remove(i);
+                if (collRA[i].Member.LoginName == principle.LoginName)
+                    collRA.Remove(i);
             }
             catch (Exception ex)
             {
@@ -246,7 +262,7 @@ public class Service : System.Web.Services.WebService
             tmp = tmp.Replace("%20", " ");
 
 
-            string itemId = docUrl.Substring(docUrl.IndexOf("?ID=") + 4);
+            string itemId = docUrl.Substring(docUrl.IndexOf("?ID=") + 4).Split('&')[0];
 
             SPList list = web.Lists[tmp];
             item = list.GetItemById(Convert.ToInt32(itemId));

@@ -348,9 +348,12 @@ namespace Microsoft.SharePoint
         public IEnumerator GetEnumerator() { return bindings.GetEnumerator(); }
     }
 
-    /// <summary>A member and its levels; changes reach the farm through SPRoleAssignmentCollection.Add.</summary>
+    /// <summary>A member and its levels; changes reach the farm through SPRoleAssignmentCollection.Add, or Update
+    /// for an assignment read from a collection.</summary>
     public class SPRoleAssignment
     {
+        internal SPRoleAssignmentCollection Collection;
+
         public SPRoleAssignment(SPPrincipal principal)
         {
             Member = principal;
@@ -359,6 +362,11 @@ namespace Microsoft.SharePoint
 
         public SPPrincipal Member { get; }
         public SPRoleDefinitionBindingCollection RoleDefinitionBindings { get; }
+
+        public void Update()
+        {
+            Collection.Write(this);
+        }
     }
 
     public class SPRoleAssignmentCollection
@@ -416,6 +424,13 @@ namespace Microsoft.SharePoint
             return ToAssignment(assignment);
         }
 
+        /// <summary>Replaces the member's levels with the assignment's.</summary>
+        internal void Write(SPRoleAssignment roleAssignment)
+        {
+            Find(roleAssignment.Member).SetAttributeValue("levels", string.Join(";", roleAssignment.RoleDefinitionBindings.Cast<SPRoleDefinition>().Select(level => level.Name)));
+            web.Site.Save();
+        }
+
         private XElement Find(SPPrincipal principal)
         {
             return SPWeb.Find(holder.Elements("assignment"), "member", principal.LoginName);
@@ -428,7 +443,7 @@ namespace Microsoft.SharePoint
 
         private SPRoleAssignment ToAssignment(XElement assignment)
         {
-            SPRoleAssignment roleAssignment = new SPRoleAssignment(new SPUser((string)assignment.Attribute("member")));
+            SPRoleAssignment roleAssignment = new SPRoleAssignment(new SPUser((string)assignment.Attribute("member"))) { Collection = this };
             foreach (string level in Levels(assignment))
                 roleAssignment.RoleDefinitionBindings.Add(web.RoleDefinitions[level]);
             return roleAssignment;
