@@ -1,5 +1,5 @@
 // Stand-ins for two of SharePoint's web services, on the object model stand-in (SharePoint.cs):
-// SiteData (GetSiteAndWeb only) and the item-permissions service that 002_PermissionLevel calls
+// SiteData (GetSiteAndWeb only) and the item-permissions service that PermissionLevel (002) calls
 // (SetRoleDefinitions only). Not SharePoint's own services.
 using System.Web.Services;
 

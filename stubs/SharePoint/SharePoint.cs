@@ -1,5 +1,5 @@
 // Stand-in for SharePoint's server object model (Microsoft.SharePoint), not SharePoint: only the members
-// that 001_part and 003_part call, on a farm kept in the XML file that SHAREPOINT_FARM names (farm.xml is
+// that 001 and 003 call, on a farm kept in the XML file that SHAREPOINT_FARM names (farm.xml is
 // a sample). URLs in the file are server-relative; absolute URLs take the scheme, host and port of the
 // URL that the caller opened. Every change is written back to the file at once.
 using System;

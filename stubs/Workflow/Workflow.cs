@@ -1,5 +1,5 @@
 // Stand-in for the workflow engine's library (Ascentn.Workflow.Base), not the engine: only the types
-// that the steps 002_PermissionLevel and 004_RemovePermissionLevel call. example/ plays the engine.
+// that the steps PermissionLevel and RemovePermissionLevel call. example/ plays the engine.
 using System;
 using System.Collections;
 
