@@ -30,8 +30,8 @@ namespace RemovePermissionLevel
                     {
                         // The cast assumes the edited object is a RemovePermissionLevelDescriptor;
                         // any other type throws and is shown in a message box.
-                        using (SetPermissions frmStartFolder = new SetPermissions((RemovePermissionLevelDescriptor)context.Instance))
-                            frmStartFolder.ShowDialog();
+                        using (SetPermissions frmConfig = new SetPermissions((RemovePermissionLevelDescriptor)context.Instance))
+                            frmConfig.ShowDialog();
                     }
                 }
                 return "";

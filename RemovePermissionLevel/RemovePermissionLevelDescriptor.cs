@@ -114,35 +114,35 @@ namespace RemovePermissionLevel
         public override void Validate()
         {
             base.Validate();
-            string routeMessage;
+            string strErr;
             //Validate site Url           
             if (SiteUrl == null || SiteUrl.Length == 0)
             {
-                routeMessage = string.Format("SiteURL can not be blank, '{0}'", this.DisplayName);
-                throw new InvalidOperationException(routeMessage);             
+                strErr = string.Format("SiteURL can not be blank, '{0}'", this.DisplayName);
+                throw new InvalidOperationException(strErr);             
             }
 
             //Validate Document URL          
             if (DocUrl == null || DocUrl.Length == 0)
             {
-                routeMessage = string.Format("DocumentLibraryName value can not be blank, '{0}'", this.DisplayName);
-                throw new InvalidOperationException(routeMessage);  
+                strErr = string.Format("DocumentLibraryName value can not be blank, '{0}'", this.DisplayName);
+                throw new InvalidOperationException(strErr);  
              
             }
 
             //Validate Permission Level          
             if (Permissions == null || Permissions.Length == 0)
             {
-                routeMessage = string.Format("DocumentLibraryName value can not be blank, '{0}'", this.DisplayName);
-                throw new InvalidOperationException(routeMessage);  
+                strErr = string.Format("DocumentLibraryName value can not be blank, '{0}'", this.DisplayName);
+                throw new InvalidOperationException(strErr);  
             
             }
 
             //Validate User names
             if (UserNames == null || UserNames.Length == 0)
             {
-                routeMessage = string.Format("DocumentLibraryName value can not be blank, '{0}'", this.DisplayName);
-                throw new InvalidOperationException(routeMessage);  
+                strErr = string.Format("DocumentLibraryName value can not be blank, '{0}'", this.DisplayName);
+                throw new InvalidOperationException(strErr);  
               
             }      
         }
