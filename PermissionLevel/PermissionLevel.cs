@@ -42,13 +42,13 @@ namespace PermissionLevel
 
                 // If the activity is Synchronous mark that the activity is complete  
                 if (w.Synchronous) 
-                    MarkSuccess(api, (Ascentn.Workflow.Base.IWFProcessInstance)pi, (Ascentn.Workflow.Base.WFWorkItem)w, parameters);
+                    MarkSuccess(api, pi, w, parameters);
             }
             catch (System.Exception ex)
             {
                 // Any failure, including SOAP faults and a null DocUrl, goes to the workflow's
                 // exception handling instead of propagating.
-                HandleException(api, (Ascentn.Workflow.Base.IWFProcessInstance)pi, (Ascentn.Workflow.Base.WFWorkItem)w, parameters, ex);
+                HandleException(api, pi, w, parameters, ex);
             }
 
         }
@@ -92,7 +92,7 @@ namespace PermissionLevel
                 }
 
                 string spWebURl = string.Empty;
-                uint webCount = siteDataService.GetSiteAndWeb(fullUrl, out spWebURl, out absUrl);
+                siteDataService.GetSiteAndWeb(fullUrl, out spWebURl, out absUrl);
              }
             catch (System.Exception)
             {

@@ -84,7 +84,7 @@ namespace RemovePermissionLevel
                     objSDWS.Url = fullUrl + "/_vti_bin/SiteData.asmx";  
                 }
                 string siteId = string.Empty;
-                uint siteAndWeb = objSDWS.GetSiteAndWeb(fullUrl, out siteId, out strSiteUrl);            
+                objSDWS.GetSiteAndWeb(fullUrl, out siteId, out strSiteUrl);            
             }
             catch (Exception)
             {
