@@ -6,7 +6,6 @@ using System.Web;
 using System.Web.Services;
 using System.Web.Security;
 using Microsoft.SharePoint;
-using System.Collections.Generic;
 
 
 [WebService(Namespace = "http://tempuri.org/")]
@@ -116,7 +115,7 @@ public class Service : System.Web.Services.WebService
 
             }
         }
-        catch (Exception e)
+        catch (Exception)
         {
             throw;
         }
